@@ -95,7 +95,7 @@ public class GameUI : MonoBehaviour
             rightPressed = false;
             AudioPlayer.instance.stopLastSounds();
 
-            if (Global.GameControlMode.Button == PlayerData.controlMode)
+            if (Global.ControlMode.BUTTON == PlayerData.controlMode)
             {
                 AudioPlayer.instance.playSound(Global.GameSound.AccelerationHigh.ToString());
             } else {
@@ -144,7 +144,7 @@ public class GameUI : MonoBehaviour
             updateLife(maxLife);
         }
         
-        if (Global.GameControlMode.Button == PlayerData.controlMode)
+        if (Global.ControlMode.BUTTON == PlayerData.controlMode)
         {
             trans.Find("Button").gameObject.SetActive(true);
             trans.Find("Gravity").gameObject.SetActive(false);

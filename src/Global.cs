@@ -372,4 +372,34 @@ public class Global
 
 	public const string SCENE_LEFT_SIDE = "SceneLeft";
 	public const string SCENE_RIGHT_SIDE = "SceneRight";
+
+	public const int SETTING_DLG = Notifications.SHOW_SETTING;
+	public const int UPDATE_PLAFORM_STATE = Notifications.UPDATE_CAR_PLATFORM;
+	public const int LOGIN_REWARD = Notifications.SHOW_LOGIN_REWARD;
+	public const int BUY_CAR_NOTIENGH = Notifications.SHOW_COIN_NOT_ENOUGH;
+	public const int SHOW_RATE = Notifications.SHOW_RATE_DLG;
+	public const int SHOW_REWARD = Notifications.SHOW_REWARD_DLG;
+	public const int LOADING_OVER = Notifications.HIDE_LOADING;
+	public const int CAREER_DLG = Notifications.SHOW_CAREER_DLG;
+	public const int GAME_TO_SELECTCAR = Notifications.SHOW_SELECT_CAR;
+	public const int GAME_TO_MENU = Notifications.SHOW_MAIN_MENU;
+	public const int UPDATE_COIN_LABLE = Notifications.UPDATE_SELECT_CAR_COIN_LABEL;
+	public const int MENU_TO_GAME = Notifications.ENTER_GAME;
+	public const int GAME_TO_PAUSE = Notifications.SHOW_PAUSE_DLG;
+	public const int RECORD_TO_MENU = Notifications.SHOW_GAMEOVER_DLG;
+	public const int START_LOADING = Notifications.SHOW_LOADING;
+
+	/// <summary>
+	/// Each upgrade level adds this much to a base stat.
+	/// </summary>
+	public const int UPGRADE_STAT = 10;
+
+	/// <summary>
+	/// A car's stat with its upgrades, as car selection shows it and PlayerCar drives with it; for
+	/// example getCarStat(BASE_SPEED, PlayerData.speedUpgradeLevel, 0) is 35 without upgrades.
+	/// </summary>
+	public static int getCarStat(int[] baseStat, int[] upgradeLevel, int carIdx)
+	{
+		return baseStat[carIdx] + upgradeLevel[carIdx] * UPGRADE_STAT;
+	}
 }

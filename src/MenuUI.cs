@@ -18,6 +18,10 @@ public class MenuUI : MonoBehaviour
     {
         // The SDK and player data are initialised before anything reads them.
         RiseSdk.Instance.Init();
+        if (clearData)
+        {
+            PlayerData.clearData();
+        }
         PlayerData.init();
 
         trans = transform;
