@@ -313,6 +313,8 @@ public static class Host
 		sb.AppendLine("scene: " + Engine.level);
 		sb.AppendLine("screens: " + string.Join(" ", uis.Where(u => !(u is BasePopupUI)).Select(u => u.name)));
 		sb.AppendLine("popups: " + string.Join(" ", uis.Where(u => u is BasePopupUI).Select(u => u.name)));
+		Transform[] got = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => "GotIcon" == t.name).ToArray();
+		if (got.Length > 0) sb.AppendLine("got: " + string.Join(" ", got.Select(t => t.parent.name)));
 		sb.AppendLine("buttons: " + string.Join(" ", UnityEngine.Object.FindObjectsOfType<UIEventTrigger>().Select(b => b.transform.parent.name + "/" + b.name)));
 		foreach (UILabel l in UnityEngine.Object.FindObjectsOfType<UILabel>())
 		{

@@ -163,6 +163,11 @@ public class SelectCarTests
 		string next = Play.process(file, "tap StartGame\nlook\n");
 		Assert.Contains("popups: \n", next);
 		Assert.Contains("label SelectCar/CoinNum: 1000", next);
+		string[] saved = File.ReadAllLines(file);
+		File.WriteAllLines(file, Array.ConvertAll(saved, l => l.StartsWith(".loginDate\t") ? ".loginDate\t" + DateTime.Today.AddDays(-1) : l));
+		next = Play.process(file, "tap StartGame\nlook\ntap Day2/GetBtn\nlook\n");
+		Assert.Contains("got: Day1\n", next);
+		Assert.Contains("label SelectCar/CoinNum: 3000", next);
 		File.Delete(file);
 	}
 }
