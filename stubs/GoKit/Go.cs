@@ -6,17 +6,13 @@ using UnityEngine;
 
 public enum GoShakeType
 {
-	Position,
-	Scale,
-	Eulers
+	Position
 }
 
 public enum GoUpdateType
 {
 	Update,
-	LateUpdate,
-	FixedUpdate,
-	TimeScaleIndependentUpdate
+	FixedUpdate
 }
 
 public class GoTweenConfig

@@ -29,11 +29,10 @@ namespace IceEngine.Patterns
 		public object Body { get; private set; }
 		public Action Action { get; private set; }
 
-		public Notification(int name, object body, Action action = null)
+		public Notification(int name, object body)
 		{
 			Name = name;
 			Body = body;
-			Action = action;
 		}
 	}
 
@@ -42,7 +41,6 @@ namespace IceEngine.Patterns
 		public virtual string MediatorName { get { return GetType().Name; } }
 
 		public virtual void OnRegister() { }
-		public virtual void OnRemove() { }
 		public abstract IList<int> ListNotificationInterests();
 		public abstract void HandleNotification(INotification notification);
 
@@ -74,7 +72,6 @@ namespace IceEngine.Patterns
 			if (null == found) return;
 			mediators.Remove(found);
 			interests.Remove(found);
-			found.OnRemove();
 		}
 
 		public void SendNotification(int name, object body = null)

@@ -63,11 +63,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Instantiate<Object>(original);
-		}
-
 		/// <summary>
 		/// Copies the whole tree; public fields are copied, and references into the tree point at the
 		/// copy. Awake runs on the copy once it is whole.
@@ -131,7 +126,7 @@ namespace UnityEngine
 		{
 			if (value is Material) return new Material((Material)value);
 			if (value is Object && map.ContainsKey((Object)value)) return map[(Object)value];
-			if (value is Array && !(value is Delegate))
+			if (value is Array)
 			{
 				Array copy = (Array)((Array)value).Clone();
 				for (int i = 0; i < copy.Length; i++) copy.SetValue(remap(map, copy.GetValue(i)), i);
