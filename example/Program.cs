@@ -265,19 +265,20 @@ public static class Host
 		{
 			case "tap":
 			case "hold":
-				UIEventTrigger button = find(arg);
-				if (null == button) return "no active button " + arg + "\n";
-				if ("tap" == words[0]) button.OnClick();
-				else button.OnPress(true);
-				Engine.frame();
-				return "";
+				string said = "";
+				Engine.frame(() =>
+				{
+					UIEventTrigger button = find(arg);
+					if (null == button) said = "no active button " + arg + "\n";
+					else if ("tap" == words[0]) button.OnClick();
+					else button.OnPress(true);
+				});
+				return said;
 			case "release":
-				Input.release();
-				Engine.frame();
+				Engine.frame(Input.release);
 				return "";
 			case "key":
-				Input.press((KeyCode)Enum.Parse(typeof(KeyCode), arg));
-				Engine.frame();
+				Engine.frame(() => Input.press((KeyCode)Enum.Parse(typeof(KeyCode), arg)));
 				return "";
 			case "tilt":
 				Input.acceleration = new Vector3(float.Parse(arg, CultureInfo.InvariantCulture), 0, 0);

@@ -65,7 +65,7 @@ public static class Play
 		}
 	}
 
-	/// <summary>A new race in car carIdx (owned), from car selection.</summary>
+	/// <summary>A new race in car carIdx (owned), from car selection, with the player's car on the road.</summary>
 	public static void race(int carIdx = 0, int coins = 0)
 	{
 		fresh(coins);

@@ -25,9 +25,11 @@ public class RaceTests
 	[Fact]
 	public void accBrakeAndSteeringDriveTheCarAndTheHudFollows()
 	{
-		Play.race(8);
+		Play.fresh();
+		PlayerData.updateCarUnlocked(8, true);
+		PlayerData.curCarIdx = 8;
 		PlayerData.updateControlMode(Global.ControlMode.BUTTON);
-		Play.run("tap PauseBtn", "tap Restart", "hold Acc", "wait 2");
+		Play.run("tap StartGame", "tap Start", "hold Acc", "wait 2");
 		float speed = PlayerCar.instance.getMoveSpeed();
 		Assert.True(speed > Global.HIGH_SPEED, "speed " + speed);
 		string screen = Play.run("look");
@@ -52,7 +54,7 @@ public class RaceTests
 	{
 		Play.fresh();
 		PlayerData.updateControlMode(Global.ControlMode.GYRO);
-		Play.run("tap StartGame", "tap Start", "wait 0.1", "tilt 0.5", "wait 0.5");
+		Play.run("tap StartGame", "tap Start", "tilt 0.5", "wait 0.5");
 		float moved = Play.playerPos.x - Global.HALF_ROAD_WIDTH;
 		Assert.InRange(moved, 1.0f, 1.3f);
 		Play.run("tilt 1", "wait 3");
@@ -154,7 +156,7 @@ public class RaceTests
 		Assert.Contains("game_gold\t" + PlayerData.coin, File.ReadAllText(Play.prefs));
 		Assert.Contains("sdk: ShowMore", Play.run("tap MoreGame"));
 		Assert.Contains("sdk: Share", Play.run("tap Share"));
-		said = Play.run("tap Continue", "wait 0.1", "tap Prev", "look");
+		said = Play.run("tap Continue", "tap Prev", "look");
 		Assert.Contains("screens: SelectCar\n", said);
 		Assert.Contains("label SelectCar/CarName: PlayerCar3", said);
 	}
@@ -180,7 +182,7 @@ public class RaceTests
 		screen = Play.run("tap Restart", "look");
 		Assert.Contains("lives=2", screen);
 		Assert.True(Play.playerPos.z < 5);
-		Assert.Contains("screens: SelectCar", Play.run("tap PauseBtn", "tap Main", "wait 0.1", "tap Next", "look"));
+		Assert.Contains("screens: SelectCar", Play.run("tap PauseBtn", "tap Main", "tap Next", "look"));
 	}
 
 	[Fact]

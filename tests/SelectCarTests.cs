@@ -16,8 +16,9 @@ public class SelectCarTests
 		screen = Play.run("tap Back", "look");
 		Assert.Contains("screens: MainMenu\n", screen);
 		Assert.DoesNotContain("platform:", screen);
-		Play.run("tap StartGame", "tap Start", "wait 0.1", "tap PauseBtn", "tap Main", "wait 0.1");
-		Assert.Contains("screens: SelectCar\n", Play.run("look"));
+		screen = Play.run("tap StartGame", "tap Start", "tap PauseBtn", "tap Main", "tap Back", "look");
+		Assert.DoesNotContain("no active button", screen);
+		Assert.Contains("screens: MainMenu\n", screen);
 	}
 
 	[Fact]
