@@ -34,6 +34,7 @@ public class Game : MonoBehaviour
     private Dictionary<string, NpcCar> npcCarPrefabs = new Dictionary<string, NpcCar>();
     private Dictionary<string, List<NpcCar>> npcCarPool = new Dictionary<string, List<NpcCar>>();
     private bool canGenerateNpc;
+    private int npcDelayCount = 0;
     private float generateNpcTime;
     private int[] roadNpcCount = new int[4];
 
@@ -81,8 +82,9 @@ public class Game : MonoBehaviour
             roadNpcCount[i] = 0;
         }
         // Traffic starts three seconds after a start or revive, so the player gets a clear road at
-        // the beginning.
-        DelayInvoke.delayDo(() => { canGenerateNpc = true; }, 3f);
+        // the beginning; a wait left from an earlier start or revive no longer counts.
+        int delayIdx = ++npcDelayCount;
+        DelayInvoke.delayDo(() => { if (delayIdx == npcDelayCount) canGenerateNpc = true; }, 3f);
 
         if (bgMaterial.Length > SelectCar.curSceneIdx)
         {

@@ -311,7 +311,7 @@ public class GameUI : MonoBehaviour
             Game.instance.revive();
         }
 
-        if (life == 2)
+        if (life >= 2)
         {
             lifePanel.Find ("Life0").gameObject.SetActive (true);
             lifePanel.Find ("Life1").gameObject.SetActive (true);

@@ -34,8 +34,9 @@ public class PauseDlg : BasePopupUI
 
         switch(name)
         {
-            // Leaving for the menu does not call hide; the scene load discards the dialog.
+            // Hidden first so the paused flag is cleared before leaving for the menu.
             case "Main":
+                hide();
                 Facade.Instance.SendNotification(Global.GAME_TO_SELECTCAR);
                 break;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 
 /// <summary>
@@ -207,8 +208,13 @@ public sealed class PlayerData
 		{
 			hasLoginReward = false;
 
-			// Reads back the string that updateLoginReward writes with DateTime.Today.ToString().
-			DateTime dtDate2 = DateTime.Parse(strDtDate2);
+			// Reads back the string that updateLoginReward writes in the invariant culture; one saved
+			// earlier in the device's own culture is read in that culture.
+			DateTime dtDate2;
+			if (!DateTime.TryParseExact(strDtDate2, "G", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtDate2))
+			{
+				dtDate2 = DateTime.Parse(strDtDate2);
+			}
 			if (dtDate1.Year > dtDate2.Year) 
 			{
 				hasLoginReward = true;
@@ -521,7 +527,7 @@ public sealed class PlayerData
 		{
 			loginDay ++;
 			PlayerPrefs.SetInt(LOGIN_DAY, loginDay);
-			PlayerPrefs.SetString(LOGIN_DATE, DateTime.Today.ToString());
+			PlayerPrefs.SetString(LOGIN_DATE, DateTime.Today.ToString(CultureInfo.InvariantCulture));
 		} 
 	}
 }

@@ -47,10 +47,11 @@ public static class Play
 		return sw.ToString();
 	}
 
-	/// <summary>Starts the example as its own process on that save file, typing the input.</summary>
-	public static string process(string prefsFile, string input)
+	/// <summary>Starts the example as its own process on that save file and device language, typing the input.</summary>
+	public static string process(string prefsFile, string input, string lang = "C.UTF-8")
 	{
 		ProcessStartInfo psi = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll"));
+		psi.Environment["LANG"] = lang;
 		psi.RedirectStandardInput = true;
 		psi.RedirectStandardOutput = true;
 		psi.Environment["PLAYERPREFS_FILE"] = prefsFile;

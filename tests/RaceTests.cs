@@ -19,7 +19,11 @@ public class RaceTests
 		Assert.Contains("music: BGM_game playing", screen);
 		Assert.Contains("road: Scene/Farm/Farm", screen);
 		PlayerData.updateControlMode(Global.ControlMode.GYRO);
-		Assert.Contains("buttons: Gravity/Acc Gravity/Brake", Play.run("tap PauseBtn", "tap Restart", "look"));
+		Global.CAR_LIFE[0] = 3;
+		screen = Play.run("tap PauseBtn", "tap Restart", "look");
+		Global.CAR_LIFE[0] = 1;
+		Assert.Contains("buttons: Gravity/Acc Gravity/Brake", screen);
+		Assert.Contains("lives=2", screen);
 	}
 
 	[Fact]
@@ -183,6 +187,7 @@ public class RaceTests
 		Assert.Contains("lives=2", screen);
 		Assert.True(Play.playerPos.z < 5);
 		Assert.Contains("screens: SelectCar", Play.run("tap PauseBtn", "tap Main", "tap Next", "look"));
+		Assert.False(GameUI.paused);
 	}
 
 	[Fact]

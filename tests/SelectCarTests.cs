@@ -156,16 +156,16 @@ public class SelectCarTests
 	public void dailyRewardIsClaimedOnceADay()
 	{
 		string file = Path.Combine(Path.GetTempPath(), "daily-" + Guid.NewGuid() + ".txt");
-		string first = Play.process(file, "tap StartGame\nlook\ntap Day1/GetBtn\nlook\nquit\n");
+		string first = Play.process(file, "tap StartGame\nlook\ntap Day1/GetBtn\nlook\nquit\n", "de_DE.UTF-8");
 		Assert.Contains("popups: LoginRewardDlg", first);
 		Assert.Contains("Day1/GetBtn", first);
 		Assert.Contains("label SelectCar/CoinNum: 1000", first);
 		Assert.Contains("platform: Car0", first);
-		string next = Play.process(file, "tap StartGame\nlook\n");
+		string next = Play.process(file, "tap StartGame\nlook\n", "en_US.UTF-8");
 		Assert.Contains("popups: \n", next);
 		Assert.Contains("label SelectCar/CoinNum: 1000", next);
 		string[] saved = File.ReadAllLines(file);
-		File.WriteAllLines(file, Array.ConvertAll(saved, l => l.StartsWith(".loginDate\t") ? ".loginDate\t" + DateTime.Today.AddDays(-1) : l));
+		File.WriteAllLines(file, Array.ConvertAll(saved, l => l.StartsWith(".loginDate\t") ? ".loginDate\t" + DateTime.Today.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture) : l));
 		next = Play.process(file, "tap StartGame\nlook\ntap Day2/GetBtn\nlook\n");
 		Assert.Contains("got: Day1\n", next);
 		Assert.Contains("label SelectCar/CoinNum: 3000", next);
