@@ -16,14 +16,14 @@ public class CoinNotEnough : BasePopupUI
     {
         base.show(hideEvent);
 
-		Facade.Instance.SendNotification(Global.UPDATE_PLAFORM_STATE, false);
+		Facade.Instance.SendNotification(Global.UPDATE_PLATFORM_STATE, false);
     }
 	
 	public override void hide()
     {
         base.hide();
 		
-		Facade.Instance.SendNotification(Global.UPDATE_PLAFORM_STATE, true);
+		Facade.Instance.SendNotification(Global.UPDATE_PLATFORM_STATE, true);
     }
     
     public void onClick()

@@ -48,7 +48,7 @@ public class GameUIMediator : Mediator
 
         list.Add(Global.GAME_TO_MENU);
         list.Add(Global.GAME_TO_PAUSE);
-        list.Add(Global.RECORD_TO_MENU);
+        list.Add(Global.GAME_TO_GAMEOVER);
         list.Add(Global.GAME_TO_SELECTCAR);
         list.Add(Global.START_LOADING);
         list.Add(Global.LOADING_OVER);
@@ -82,7 +82,7 @@ public class GameUIMediator : Mediator
                 pause.show();
                 break;
             // The end of a race opens the game-over dialog, which pays out coins.
-            case Global.RECORD_TO_MENU:
+            case Global.GAME_TO_GAMEOVER:
                 gameOver.show();
                 break;
 

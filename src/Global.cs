@@ -374,19 +374,19 @@ public class Global
 	public const string SCENE_RIGHT_SIDE = "SceneRight";
 
 	public const int SETTING_DLG = Notifications.SHOW_SETTING;
-	public const int UPDATE_PLAFORM_STATE = Notifications.UPDATE_CAR_PLATFORM;
+	public const int UPDATE_PLATFORM_STATE = Notifications.UPDATE_CAR_PLATFORM;
 	public const int LOGIN_REWARD = Notifications.SHOW_LOGIN_REWARD;
-	public const int BUY_CAR_NOTIENGH = Notifications.SHOW_COIN_NOT_ENOUGH;
+	public const int BUY_CAR_NOT_ENOUGH = Notifications.SHOW_COIN_NOT_ENOUGH;
 	public const int SHOW_RATE = Notifications.SHOW_RATE_DLG;
 	public const int SHOW_REWARD = Notifications.SHOW_REWARD_DLG;
 	public const int LOADING_OVER = Notifications.HIDE_LOADING;
 	public const int CAREER_DLG = Notifications.SHOW_CAREER_DLG;
 	public const int GAME_TO_SELECTCAR = Notifications.SHOW_SELECT_CAR;
 	public const int GAME_TO_MENU = Notifications.SHOW_MAIN_MENU;
-	public const int UPDATE_COIN_LABLE = Notifications.UPDATE_SELECT_CAR_COIN_LABEL;
+	public const int UPDATE_COIN_LABEL = Notifications.UPDATE_SELECT_CAR_COIN_LABEL;
 	public const int MENU_TO_GAME = Notifications.ENTER_GAME;
 	public const int GAME_TO_PAUSE = Notifications.SHOW_PAUSE_DLG;
-	public const int RECORD_TO_MENU = Notifications.SHOW_GAMEOVER_DLG;
+	public const int GAME_TO_GAMEOVER = Notifications.SHOW_GAMEOVER_DLG;
 	public const int START_LOADING = Notifications.SHOW_LOADING;
 
 	/// <summary>

@@ -14,7 +14,7 @@ public class LoginRewardDlg : BasePopupUI
     {
         base.show(hideEvent);
 
-        Facade.Instance.SendNotification(Global.UPDATE_PLAFORM_STATE, false);
+        Facade.Instance.SendNotification(Global.UPDATE_PLATFORM_STATE, false);
 
         Transform root = this.transform;
 
@@ -55,7 +55,7 @@ public class LoginRewardDlg : BasePopupUI
     {
         base.hide();
 
-        Facade.Instance.SendNotification(Global.UPDATE_PLAFORM_STATE, true);
+        Facade.Instance.SendNotification(Global.UPDATE_PLATFORM_STATE, true);
     }
 
     public void onClick()
@@ -87,7 +87,7 @@ public class LoginRewardDlg : BasePopupUI
                     // The day number is 1-based while the reward table is 0-based.
                     PlayerData.updateCoin(Global.LOGIN_REWARD_COIN[day - 1] + LOGIN_DAY_OFFSET);
                     PlayerData.updateLoginReward(true);
-                    Facade.Instance.SendNotification(Global.UPDATE_COIN_LABLE);
+                    Facade.Instance.SendNotification(Global.UPDATE_COIN_LABEL);
                 }
 
 

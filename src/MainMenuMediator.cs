@@ -9,7 +9,7 @@ public class MainMenuMediator : Mediator
 {
     MenuUI menuUi;
 
-    LoginRewardDlg dailyTask;
+    LoginRewardDlg loginRewardDlg;
 
     CoinNotEnough coinNotEnough;
 
@@ -34,13 +34,13 @@ public class MainMenuMediator : Mediator
         // All popups live under one anchor and must exist there, or Find returns null and
         // registration throws.
         Transform root = GameObject.Find("/PopupUI/Camera/Anchor").transform;
-        dailyTask = root.Find("LoginRewardDlg").GetComponent<LoginRewardDlg>();
+        loginRewardDlg = root.Find("LoginRewardDlg").GetComponent<LoginRewardDlg>();
         coinNotEnough = root.Find("CoinNotEnough").GetComponent<CoinNotEnough>();
         rateDlg = root.Find("RateDlg").GetComponent<RateDlg>();
         setting = root.Find("SettingDlg").GetComponent<SettingDlg>();
         careerDlg = root.Find("CareerDlg").GetComponent<CareerDlg>();
 
-        dailyTask.hide();
+        loginRewardDlg.hide();
         coinNotEnough.hide();
         rateDlg.hide();
         setting.hide();
@@ -63,15 +63,15 @@ public class MainMenuMediator : Mediator
         List<int> list = new List<int>();
 
         list.Add(Global.CAREER_DLG);
-        list.Add(Global.BUY_CAR_NOTIENGH);
+        list.Add(Global.BUY_CAR_NOT_ENOUGH);
         list.Add(Global.LOGIN_REWARD);
         list.Add(Global.GAME_TO_MENU);
         list.Add(Global.SHOW_RATE);
         list.Add(Global.SHOW_REWARD);
         list.Add(Global.GAME_TO_SELECTCAR);
         list.Add(Global.SETTING_DLG);
-        list.Add(Global.UPDATE_PLAFORM_STATE);
-        list.Add(Global.UPDATE_COIN_LABLE);
+        list.Add(Global.UPDATE_PLATFORM_STATE);
+        list.Add(Global.UPDATE_COIN_LABEL);
         list.Add(Global.MENU_TO_GAME);
 
         return list;
@@ -88,11 +88,11 @@ public class MainMenuMediator : Mediator
             case Global.CAREER_DLG:
                 careerDlg.show();
                 break;
-            case Global.BUY_CAR_NOTIENGH:
+            case Global.BUY_CAR_NOT_ENOUGH:
                 coinNotEnough.show();
                 break;
             case Global.LOGIN_REWARD:
-                dailyTask.show();
+                loginRewardDlg.show();
                 break;
             case Global.GAME_TO_MENU:
                 menuUi.showMainMenu();
@@ -109,11 +109,11 @@ public class MainMenuMediator : Mediator
             case Global.SETTING_DLG:
                 setting.show();
                 break;
-            case Global.UPDATE_PLAFORM_STATE:
+            case Global.UPDATE_PLATFORM_STATE:
                 // The body must be a bool, or this cast throws.
                 menuUi.updateCarPlatformState((bool)body);
                 break;
-            case Global.UPDATE_COIN_LABLE:
+            case Global.UPDATE_COIN_LABEL:
                 menuUi.updateCoinLabel();
                 break;
             // Saves and unregisters before loading the race scene, as the game mediator does in

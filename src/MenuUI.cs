@@ -63,7 +63,7 @@ public class MenuUI : MonoBehaviour
         {
             PlayerData.updateCoin(coin);
 
-            Facade.Instance.SendNotification(Global.UPDATE_COIN_LABLE);
+            Facade.Instance.SendNotification(Global.UPDATE_COIN_LABEL);
         }
     }
 	

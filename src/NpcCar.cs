@@ -26,10 +26,10 @@ public class NpcCar : Car
         }
 
         Vector3 pos = trans.position;
-        float oPz = PlayerCar.instance.getTrans().position.z;
+        float playerZ = PlayerCar.instance.getTrans().position.z;
         // Recycled when more than 10 units behind the player, more than 250 ahead, or fallen below
         // the road.
-        if (oPz > pos.z + 10 || pos.z > oPz + 250 || pos.y < -5)
+        if (playerZ > pos.z + 10 || pos.z > playerZ + 250 || pos.y < -5)
         {
             Game.instance.recycleNpcCar(this);
         }

@@ -179,7 +179,7 @@ public class PlayerCar : Car
         dying = true;
         setMoveSpeed(0);
         resetRigid();
-        DelayInvoke.delayDo(() => { Facade.Instance.SendNotification(Global.RECORD_TO_MENU); }, 1f);
+        DelayInvoke.delayDo(() => { Facade.Instance.SendNotification(Global.GAME_TO_GAMEOVER); }, 1f);
     }
 
     public void playAnim(AnimState state)

@@ -197,9 +197,9 @@ public sealed class PlayerData
 
 		// Years, then months, then days are compared, so a reward is offered only when today is
 		// later than the saved date.
-		DateTime dtDate1 = DateTime.Today;
-		string strDtDate2 = PlayerPrefs.GetString(LOGIN_DATE, "firstLogin");
-		if (strDtDate2.Equals("firstLogin")) 
+		DateTime today = DateTime.Today;
+		string strLoginDate = PlayerPrefs.GetString(LOGIN_DATE, "firstLogin");
+		if (strLoginDate.Equals("firstLogin")) 
 		{
 			hasLoginReward = true;
 			loginDay = SALT + 1;
@@ -210,24 +210,24 @@ public sealed class PlayerData
 
 			// Reads back the string that updateLoginReward writes in the invariant culture; one saved
 			// earlier in the device's own culture is read in that culture.
-			DateTime dtDate2;
-			if (!DateTime.TryParseExact(strDtDate2, "G", CultureInfo.InvariantCulture, DateTimeStyles.None, out dtDate2))
+			DateTime loginDate;
+			if (!DateTime.TryParseExact(strLoginDate, "G", CultureInfo.InvariantCulture, DateTimeStyles.None, out loginDate))
 			{
-				dtDate2 = DateTime.Parse(strDtDate2);
+				loginDate = DateTime.Parse(strLoginDate);
 			}
-			if (dtDate1.Year > dtDate2.Year) 
+			if (today.Year > loginDate.Year) 
 			{
 				hasLoginReward = true;
 			}
-			else if (dtDate1.Year == dtDate2.Year) 
+			else if (today.Year == loginDate.Year) 
 			{
-				if (dtDate1.Month > dtDate2.Month) 
+				if (today.Month > loginDate.Month) 
 				{
 					hasLoginReward = true;
 				}
-				else if (dtDate1.Month == dtDate2.Month) 
+				else if (today.Month == loginDate.Month) 
 				{
-					if (dtDate1.Day > dtDate2.Day) 
+					if (today.Day > loginDate.Day) 
 					{
 						hasLoginReward = true;
 					}
@@ -261,8 +261,8 @@ public sealed class PlayerData
 	public const string GAME = "Game";
 	public const string LIFE = "Life";
 	
-	public const string COLOENUM = "ColorNum";
-	public const string DECALSNUM = "DecalsNum";
+	public const string COLOR_NUM = "ColorNum";
+	public const string DECALS_NUM = "DecalsNum";
 	
 	public const string HIGH_SCORE = "HighScore";
 
@@ -340,14 +340,14 @@ public sealed class PlayerData
 	public static void updateColorNum(int num)
 	{
 		colorNum = num;
-		PlayerPrefs.SetInt(COLOENUM, colorNum);
+		PlayerPrefs.SetInt(COLOR_NUM, colorNum);
 		PlayerData.save();
 	}
 
 	public static void updateDecalsNum(int num)
 	{
 		decalsNum = num;
-		PlayerPrefs.SetInt(DECALSNUM, decalsNum);
+		PlayerPrefs.SetInt(DECALS_NUM, decalsNum);
 		PlayerData.save();
 	}
 

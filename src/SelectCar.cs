@@ -102,7 +102,7 @@ public class SelectCar : BaseUI
         int realPrice = price - PlayerData.SALT;
         if (PlayerData.coin - PlayerData.SALT < realPrice)
         {
-            Facade.Instance.SendNotification(Global.BUY_CAR_NOTIENGH);
+            Facade.Instance.SendNotification(Global.BUY_CAR_NOT_ENOUGH);
             return false;
         }
         PlayerData.updateCoin(-realPrice);
