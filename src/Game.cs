@@ -36,11 +36,11 @@ public class Game : MonoBehaviour
     private bool canGenerateNpc;
     private int npcDelayCount = 0;
     private float generateNpcTime;
-    private int[] roadNpcCount = new int[4];
+    private int[] roadNpcCount = new int[Global.TOTAL_ROAD];
 
     private void Awake()
     {
-        Application.targetFrameRate = 45;
+        Application.targetFrameRate = Global.FRAME_RATE;
         Application.runInBackground = false;
 
         instance = this;
@@ -95,7 +95,7 @@ public class Game : MonoBehaviour
 
         // The path repeats the scene name as folder and file prefix; a section number from 1 to
         // SCENE_MAX_NUM is appended when it is loaded.
-        curScenePath = "Scene/" + Global.SCENE_NAME[SelectCar.curSceneIdx] + "/" + Global.SCENE_NAME[SelectCar.curSceneIdx];
+        curScenePath = Global.SCENE_PATH + Global.SCENE_NAME[SelectCar.curSceneIdx] + "/" + Global.SCENE_NAME[SelectCar.curSceneIdx];
         initScenes();
 
         if (revive == true)
@@ -118,7 +118,7 @@ public class Game : MonoBehaviour
 
     private void initPlayerCar()
     {
-        PlayerCar pCar = Instantiate(Resources.Load<PlayerCar>("Car/PlayerCar" + PlayerData.curCarIdx)) as PlayerCar;
+        PlayerCar pCar = Instantiate(Resources.Load<PlayerCar>(Global.CAR_PATH + Global.PLAYER_CAR_NAME + PlayerData.curCarIdx)) as PlayerCar;
     }
 
     private void initScenes()
@@ -294,7 +294,7 @@ public class Game : MonoBehaviour
         {
             if (npcCarPrefabs.ContainsKey(carName) == false)
             {
-                npcCar = Resources.Load<NpcCar>("Car/" + carName);
+                npcCar = Resources.Load<NpcCar>(Global.CAR_PATH + carName);
                 npcCarPrefabs.Add(carName, npcCar);
             }
 
@@ -355,7 +355,7 @@ public class Game : MonoBehaviour
         generateNpcTime += Time.fixedDeltaTime;
         // Keeps at least two cars at all times. Up to twelve cars, a new one may appear with a
         // coin-flip chance once 0.5 s have passed since the last spawn.
-        if (npcCars.Count < 2 || (npcCars.Count < 12 && UnityEngine.Random.Range(0, 10) < 5 && generateNpcTime > 0.5f))
+        if (npcCars.Count < Global.MIN_NPC_COUNT || (npcCars.Count < Global.MAX_NPC_COUNT && UnityEngine.Random.Range(0, 10) < 5 && generateNpcTime > 0.5f))
         {
             generateNpcTime = 0;
             NpcCar npcCar = getNpcCar(Global.NPC_CAR_NAMES[UnityEngine.Random.Range(0, Global.NPC_CAR_NAMES.Length)]);

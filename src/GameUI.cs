@@ -58,7 +58,7 @@ public class GameUI : MonoBehaviour
     private void Start()
     {
         Facade.Instance.RegisterMediator(new GameUIMediator());
-        ((INotifier)Facade.Instance).SendNotification(6);
+        ((INotifier)Facade.Instance).SendNotification(Global.LOADING_OVER);
         init(false);
     }
 
@@ -80,7 +80,7 @@ public class GameUI : MonoBehaviour
                 leftPressed = false;
                 rightPressed = false;
                 RiseSdk.Instance.ShowAd("pause");
-                ((INotifier)Facade.Instance).SendNotification(12);
+                ((INotifier)Facade.Instance).SendNotification(Global.GAME_TO_PAUSE);
                 return;
             }
         }
@@ -109,7 +109,7 @@ public class GameUI : MonoBehaviour
     {
         Game.instance.init(revive);
 
-        ((INotifier)Facade.Instance).SendNotification(6);
+        ((INotifier)Facade.Instance).SendNotification(Global.LOADING_OVER);
         AudioPlayer.instance.updateMusicState(PlayerData.musicOn);
         AudioPlayer.instance.updateSoundState(PlayerData.soundOn);
         AudioPlayer.instance.playMusic(Global.GameMusic.BGM_game.ToString());
@@ -179,7 +179,7 @@ public class GameUI : MonoBehaviour
         switch(btnName)
         {
             case "PauseBtn":
-                ((INotifier)Facade.Instance).SendNotification(12);
+                ((INotifier)Facade.Instance).SendNotification(Global.GAME_TO_PAUSE);
                 break;
             case "ViewBtn":
                 PlayerCar.instance.changeCamMode();
@@ -246,7 +246,7 @@ public class GameUI : MonoBehaviour
         distance = PlayerCar.instance.getTrans().position.z;
 
         float nowSpeed = PlayerCar.instance.getMoveSpeed();
-        if (nowSpeed > 100)
+        if (nowSpeed > Global.HIGH_SPEED)
         {
             highSpeedTime += Time.deltaTime;
             if (highSpeedObj.activeSelf == false)
@@ -262,7 +262,7 @@ public class GameUI : MonoBehaviour
             }
         }
 
-        if (nowSpeed > 60)
+        if (nowSpeed > Global.SCORE_SPEED)
         {
             curScoreDis = distance - lastScoreZ;
         }

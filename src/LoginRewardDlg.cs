@@ -29,7 +29,7 @@ public class LoginRewardDlg : BasePopupUI
 
         // Four day slots: the current unclaimed day shows a claim button, later days show nothing,
         // earlier days show the claimed icon.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Global.MAX_LOGIN_DAY; i++)
         {
             tf = root.Find("Day" + (i + 1));
 

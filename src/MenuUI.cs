@@ -31,7 +31,7 @@ public class MenuUI : MonoBehaviour
         mainMenu = trans.Find("MainMenu").GetComponent<MainMenu>();
 
         // A fixed frame rate of 45, the screen never dims, and the app pauses in the background.
-        Application.targetFrameRate = 45;
+        Application.targetFrameRate = Global.FRAME_RATE;
         Screen.sleepTimeout = -1;
         Application.runInBackground = false;
 		

@@ -29,7 +29,7 @@ public class NpcCar : Car
         float playerZ = PlayerCar.instance.getTrans().position.z;
         // Recycled when more than 10 units behind the player, more than 250 ahead, or fallen below
         // the road.
-        if (playerZ > pos.z + 10 || pos.z > playerZ + 250 || pos.y < -5)
+        if (playerZ > pos.z + 10 || pos.z > playerZ + Global.NPC_DISAPPEAR_Z || pos.y < -5)
         {
             Game.instance.recycleNpcCar(this);
         }
@@ -39,7 +39,7 @@ public class NpcCar : Car
     void OnCollisionEnter(Collision colInfo)
     {
         Transform otherTrans = colInfo.transform;
-        if (otherTrans.name.Equals("NpcDetect"))
+        if (otherTrans.name.Equals(Global.NPC_DETECT))
         {
             NpcCar otherCar = otherTrans.root.GetComponent<NpcCar>();
             // A car running into another car's front detector area is slowed to one below its own
@@ -101,7 +101,7 @@ public class NpcCar : Car
         pos.y = 0.1f;
         // Lanes are 3.25 wide, and the 1.625 offset puts each car in the middle of its lane. For
         // example, lane 1 gives x = 1.625 and lane -1 gives x = -1.625.
-        pos.x = 3.25f * roadId + 1.625f * (roadId > 0 ? -1 : 1);
+        pos.x = Global.ROAD_WIDTH * roadId + Global.HALF_ROAD_WIDTH * (roadId > 0 ? -1 : 1);
         trans.position = pos;
         trans.eulerAngles = Vector3.zero;
 
