@@ -118,7 +118,7 @@ public class Game : MonoBehaviour
 
     private void initPlayerCar()
     {
-        PlayerCar pCar = Instantiate(Resources.Load<PlayerCar>(Global.CAR_PATH + Global.PLAYER_CAR_NAME + PlayerData.curCarIdx)) as PlayerCar;
+        Instantiate(Resources.Load<PlayerCar>(Global.CAR_PATH + Global.PLAYER_CAR_NAME + PlayerData.curCarIdx));
     }
 
     private void initScenes()
@@ -186,7 +186,7 @@ public class Game : MonoBehaviour
                 return null;
             }
 
-            scene = Instantiate(scenePrefabs[sceneName]) as Scene;
+            scene = Instantiate(scenePrefabs[sceneName]);
             // Renamed to the resource path so recycleScene can pool it under the same key getScene
             // looks up.
             scene.name = sceneName;
@@ -304,7 +304,7 @@ public class Game : MonoBehaviour
                 return null;
             }
 
-            npcCar = Instantiate(npcCarPrefabs[carName]) as NpcCar;
+            npcCar = Instantiate(npcCarPrefabs[carName]);
             npcCar.name = carName;
         }
         npcCar.gameObject.SetActive(true);

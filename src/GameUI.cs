@@ -1,5 +1,4 @@
 using UnityEngine;
-using IceEngine.Interfaces;
 using IceEngine.Patterns;
 
 public class GameUI : MonoBehaviour
@@ -58,7 +57,7 @@ public class GameUI : MonoBehaviour
     private void Start()
     {
         Facade.Instance.RegisterMediator(new GameUIMediator());
-        ((INotifier)Facade.Instance).SendNotification(Global.LOADING_OVER);
+        Facade.Instance.SendNotification(Global.LOADING_OVER);
         init(false);
     }
 
@@ -80,7 +79,7 @@ public class GameUI : MonoBehaviour
                 leftPressed = false;
                 rightPressed = false;
                 RiseSdk.Instance.ShowAd("pause");
-                ((INotifier)Facade.Instance).SendNotification(Global.GAME_TO_PAUSE);
+                Facade.Instance.SendNotification(Global.GAME_TO_PAUSE);
                 return;
             }
         }
@@ -109,7 +108,7 @@ public class GameUI : MonoBehaviour
     {
         Game.instance.init(revive);
 
-        ((INotifier)Facade.Instance).SendNotification(Global.LOADING_OVER);
+        Facade.Instance.SendNotification(Global.LOADING_OVER);
         AudioPlayer.instance.updateMusicState(PlayerData.musicOn);
         AudioPlayer.instance.updateSoundState(PlayerData.soundOn);
         AudioPlayer.instance.playMusic(Global.GameMusic.BGM_game.ToString());
@@ -179,7 +178,7 @@ public class GameUI : MonoBehaviour
         switch(btnName)
         {
             case "PauseBtn":
-                ((INotifier)Facade.Instance).SendNotification(Global.GAME_TO_PAUSE);
+                Facade.Instance.SendNotification(Global.GAME_TO_PAUSE);
                 break;
             case "ViewBtn":
                 PlayerCar.instance.changeCamMode();

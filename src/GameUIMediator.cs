@@ -58,16 +58,14 @@ public class GameUIMediator : Mediator
 
     public override void HandleNotification(INotification notification)
     {
-        object body = notification.Body;
         int type = notification.Name;
-        System.Action callback = notification.Action;
 
         switch (type)
         {
             case Global.GAME_TO_MENU:
             case Global.GAME_TO_SELECTCAR:
                 // Both transitions load the main menu; only this flag separates them.
-                showSelectCar = type == Global.GAME_TO_MENU ? false : true;
+                showSelectCar = type != Global.GAME_TO_MENU;
                 
                 loading.show(null);
 

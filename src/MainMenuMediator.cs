@@ -81,7 +81,6 @@ public class MainMenuMediator : Mediator
     {
         object body = notification.Body;
         int type = notification.Name;
-        System.Action callback = notification.Action;
 
         switch (type)
         {

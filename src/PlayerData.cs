@@ -25,9 +25,9 @@ public sealed class PlayerData
 	public static int highScore = SALT;
 	public static int life = 1;
 	public static int curCarIdx = 0;
-	public static int[] carUnlocked_old = new int[]{ (int)1, (int)0, (int)0, (int)0, (int)0, (int)0, (int)0, (int)0, (int)0 };
-	public static int[] colorUnlocked_old = new int[]{ (int)1, (int)0, (int)0, (int)0, (int)0, (int)0, (int)0, (int)0 };
-	public static int[] decalsUnlocked_old = new int[]{ (int)1, (int)0, (int)0, (int)0, (int)0, (int)0, (int)0, (int)0 };
+	public static int[] carUnlocked_old = new int[]{ 1, 0, 0, 0, 0, 0, 0, 0, 0 };
+	public static int[] colorUnlocked_old = new int[]{ 1, 0, 0, 0, 0, 0, 0, 0 };
+	public static int[] decalsUnlocked_old = new int[]{ 1, 0, 0, 0, 0, 0, 0, 0 };
 	public static int lastCar = 0;
 
 	public static bool[] carUnlocked = new bool[Global.TOTAL_CAR];
@@ -87,8 +87,8 @@ public sealed class PlayerData
 		// end up locked.
 		updateCarUnlocked(0, true);
 
-		soundOn = PlayerPrefs.GetInt(SOUND_ON, 1) > 0 ? true : false;
-		musicOn = PlayerPrefs.GetInt(MUSIC_ON, 1) > 0 ? true : false;
+		soundOn = PlayerPrefs.GetInt(SOUND_ON, 1) > 0;
+		musicOn = PlayerPrefs.GetInt(MUSIC_ON, 1) > 0;
 
 		// Stored as an integer percentage: 50 loads as 0.5.
 		sensitivity = PlayerPrefs.GetInt(SENSITIVITY, 50) * 0.01f;
@@ -124,10 +124,7 @@ public sealed class PlayerData
 
 		curCarIdx = PlayerPrefs.GetInt(CUR_CAR_IDX, 0);
 
-		int car_total = Global.TOTAL_CAR;
-		int color_total = Global.TOTAL_COLOR; 
-
-		for (int i = 0;i < car_total;i ++) // setting car default color to unlock
+		for (int i = 0;i < Global.TOTAL_CAR;i ++) // setting car default color to unlock
 		{
 			// Written before the read-back below, so each car's default colour and decal 0 read as
 			// unlocked.
@@ -151,7 +148,7 @@ public sealed class PlayerData
 				carUnlocked[i] = false;
 			}
 
-			for (int j = 0;j < color_total;j ++) 
+			for (int j = 0;j < Global.TOTAL_COLOR;j ++) 
 			{
 				if (PlayerPrefs.GetInt(COLOR_UNLOCKED + i + j, 0) > 0)
 				{

@@ -10,12 +10,6 @@ namespace IceEngine.Interfaces
 	{
 		int Name { get; }
 		object Body { get; }
-		Action Action { get; }
-	}
-
-	public interface INotifier
-	{
-		void SendNotification(int name, object body = null);
 	}
 }
 
@@ -27,7 +21,6 @@ namespace IceEngine.Patterns
 	{
 		public int Name { get; private set; }
 		public object Body { get; private set; }
-		public Action Action { get; private set; }
 
 		public Notification(int name, object body)
 		{
@@ -36,7 +29,7 @@ namespace IceEngine.Patterns
 		}
 	}
 
-	public abstract class Mediator : INotifier
+	public abstract class Mediator
 	{
 		public virtual string MediatorName { get { return GetType().Name; } }
 
@@ -50,7 +43,7 @@ namespace IceEngine.Patterns
 		}
 	}
 
-	public class Facade : INotifier
+	public class Facade
 	{
 		public static Facade Instance { get; } = new Facade();
 
